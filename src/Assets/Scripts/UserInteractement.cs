@@ -1,0 +1,1 @@
+public enum SoundEffects { Click, GetHit, DrinkGoodPotion, DrinkBadPotion, ThrowGoodPotion, ThrowBadPotion, OpenGoodChest, OpenBadChest, DefeatEnemy};
