@@ -472,7 +472,7 @@ public class GameController : MonoBehaviour
         Destroy(currentEnemy.gameObject);
 
         //if the current enemy is the last enemy, end the game
-        if (currentEnemyIndex >= TotalEnemyCount)
+        if (currentEnemyIndex >= TotalEnemyCount - 1)
         {
             WinGame();
             Debug.Log("you won");

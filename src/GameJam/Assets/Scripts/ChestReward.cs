@@ -107,14 +107,14 @@ public class ChestReward : Reward
     private void FinishWithPlayerHealthAdded() {
 	    soundManager.PlaySoundEffect(SoundEffects.OpenGoodChest);
 	    soundManager.FlashGreen();
-	    modifyPlayerHealth(15F);
+	    modifyPlayerHealth(15);
         onDone();
     }
     
     private void FinishWithPlayerHealthSubtracted() {
 	    soundManager.PlaySoundEffect(SoundEffects.OpenBadChest);
 	    soundManager.FlashScreen();
-	    modifyPlayerHealth(-50F);
+	    modifyPlayerHealth(-50);
         onDone();
     }
 }
