@@ -14,7 +14,7 @@ namespace UnityEngine
     {
         public const double FrameLength = 1.0 / 30;
         internal static readonly List<string> heard = new List<string>();
-        private static double unplayed;
+        internal static double unplayed;
 
         /// <summary>
         /// Plays in a terminal: game time follows the clock, each line of input is a command, and the screen is
