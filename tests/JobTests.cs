@@ -140,7 +140,7 @@ public class JobTests
         var game = NewGame<GoblinEnemy, Reward>();
         Player.Do("Start");
         BeatGoblin(game);
-        Assert.Contains("will be here in 10s", Player.Screen().Replace("It'll", "will"));
+        Assert.Contains("be here in 10s", Player.Screen());
         Player.Wait(5);
         Assert.Contains("in 5s", Player.Screen());
         Player.Wait(5.1);

@@ -17,7 +17,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             var map = new Dictionary<Object, Object>();
-            var root = (original as GameObject ?? ((Component)(Object)original).gameObject).Clone(map);
+            var root = (original as GameObject ?? (original as Component).gameObject).Clone(map);
             root.name += "(Clone)";
             root.transform.position = position;
             root.transform.rotation = rotation;
