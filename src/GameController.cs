@@ -265,6 +265,7 @@ public class GameController : MonoBehaviour
             if (musicState == MusicStates.Intro || musicState == MusicStates.Reward)
             {
                 backgroundMusicSource.clip = introClip;
+                backgroundMusicSource.loop = false;
                 backgroundMusicSource.Play();
                 musicState = MusicStates.Loop;
             }

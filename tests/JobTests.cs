@@ -208,6 +208,17 @@ public class JobTests
 
         Player.Wait(Health(game) - 8);
         Assert.Contains("music endClip", Player.Screen());
+
+        // a loss in one hit while the loop plays: the menu's intro still gives way to the loop
+        game = NewGame<GoblinEnemy, Reward>();
+        Player.Do("Start");
+        Player.Wait(game.introClip.length);
+        while (Health(game) > 0)
+            Player.Do(WrongGoblinAction(game));
+        Player.Do("Main menu");
+        Assert.Contains("music introClip", Player.Screen());
+        Player.Wait(game.introClip.length);
+        Assert.Contains("music loopClip", Player.Screen());
     }
 
     [Fact]
