@@ -100,8 +100,8 @@ public class PotionReward : Reward
     protected override UserButton[] GetButtons()
     {
         return new UserButton[] {
-            new UserActionButton("Drink!", new Action(() => Drink())),
-            new UserActionButton("Throw at enemy!", new Action(() => Throw()))
+            new UserActionButton("Drink!", () => Drink()),
+            new UserActionButton("Throw at enemy!", () => Throw())
         };
     }
 
@@ -145,7 +145,7 @@ public class PotionReward : Reward
 
         if (result == 'L')
         {
-            if ((int)sticker == (int)PotionSticker.Heart)
+            if (sticker == PotionSticker.Heart)
             {
                 FinishWithPlayerHealthSubtracted();
             } else
@@ -156,7 +156,7 @@ public class PotionReward : Reward
 
         if (result == 'G')
         {
-            if ((int)plug == (int)PotionPlug.Glass)
+            if (plug == PotionPlug.Glass)
             {
                 FinishWithPlayerHealthAdded();
             }  else
@@ -167,7 +167,7 @@ public class PotionReward : Reward
 
         if (result == 'S')
         {
-            if ((int)tied == (int)PotionTied.TiedWithString)
+            if (tied == PotionTied.TiedWithString)
             {
                 FinishWithPlayerHealthAdded();
             }
@@ -195,7 +195,7 @@ public class PotionReward : Reward
 
         if (result == 'L')
         {
-            if ((int)sticker == (int)PotionSticker.Heart)
+            if (sticker == PotionSticker.Heart)
             {
                 FinishWithDebuffingNextEnemy();
             }
@@ -207,7 +207,7 @@ public class PotionReward : Reward
 
         if (result == 'G')
         {
-            if ((int)plug == (int)PotionPlug.Glass)
+            if (plug == PotionPlug.Glass)
             {
                 FinishWithBuffingNextEnemy();
             }
@@ -219,7 +219,7 @@ public class PotionReward : Reward
 
         if (result == 'S')
         {
-            if ((int)tied == (int)PotionTied.TiedWithString)
+            if (tied == PotionTied.TiedWithString)
             {
                 FinishWithBuffingNextEnemy();
             }

@@ -112,7 +112,7 @@ public class ButtonNavigation : MonoBehaviour
 		soundManager.PlaySoundEffect(SoundEffects.Click);
 		Debug.Log("button " + index);
 		if (currentButtons[index] is UserActionButton) {
-			((UserActionButton) currentButtons[index]).Action();
+			currentButtons[index].Action();
 		} else if (currentButtons[index] is UserActionSetButton) {
 			UserActionSetButton button = (UserActionSetButton) currentButtons[index];
 			ShowButtons(button.buttons, currentButtons[index]);
