@@ -65,29 +65,29 @@ public class GoblinEnemy : Enemy
     {
         //fill the spriterenders in the right arrays for easy accessing
         WeaponSprites = new SpriteRenderer[System.Enum.GetNames(typeof(GoblinWeapon)).Length];
-        WeaponSprites[0] = WeaponSwordSprite;
-        WeaponSprites[1] = WeaponSpearSprite;
-        WeaponSprites[2] = WeaponGlaiveSprite;
-        WeaponSprites[3] = WeaponDaggerSprite;
+        WeaponSprites[(int)GoblinWeapon.Sword] = WeaponSwordSprite;
+        WeaponSprites[(int)GoblinWeapon.Spear] = WeaponSpearSprite;
+        WeaponSprites[(int)GoblinWeapon.Glaive] = WeaponGlaiveSprite;
+        WeaponSprites[(int)GoblinWeapon.Dagger] = WeaponDaggerSprite;
 
         EarsSprites = new SpriteRenderer[System.Enum.GetNames(typeof(GoblinEars)).Length];
-        EarsSprites[0] = EarsHorizontalSprite;
-        EarsSprites[1] = EarsVerticalSprite;
-        EarsSprites[2] = EarsSmallSprite;
-        EarsSprites[3] = EarsElephantSprite;
+        EarsSprites[(int)GoblinEars.Horizontal] = EarsHorizontalSprite;
+        EarsSprites[(int)GoblinEars.Vertical] = EarsVerticalSprite;
+        EarsSprites[(int)GoblinEars.Small] = EarsSmallSprite;
+        EarsSprites[(int)GoblinEars.Elephant] = EarsElephantSprite;
 
         EyesSprites = new SpriteRenderer[System.Enum.GetNames(typeof(GoblinEyes)).Length];
-        EyesSprites[0] = EyesBigRoundSprite;
-        EyesSprites[1] = EyesForeheadSprite;
-        EyesSprites[2] = EyesShutSprite;
-        EyesSprites[3] = EyesNormalSprite;
+        EyesSprites[(int)GoblinEyes.BigRound] = EyesBigRoundSprite;
+        EyesSprites[(int)GoblinEyes.Forehead] = EyesForeheadSprite;
+        EyesSprites[(int)GoblinEyes.Shut] = EyesShutSprite;
+        EyesSprites[(int)GoblinEyes.Normal] = EyesNormalSprite;
 
         NoseSprites = new SpriteRenderer[System.Enum.GetNames(typeof(GoblinNose)).Length];
-        NoseSprites[0] = NoseMoustacheSprite;
-        NoseSprites[1] = NoseWrinklySprite;
-        NoseSprites[2] = NoseNostrilsSprite;
-        NoseSprites[3] = NosePointySprite;
-        NoseSprites[4] = NoseDroopySprite;
+        NoseSprites[(int)GoblinNose.Moustache] = NoseMoustacheSprite;
+        NoseSprites[(int)GoblinNose.Wrinkly] = NoseWrinklySprite;
+        NoseSprites[(int)GoblinNose.Nostrils] = NoseNostrilsSprite;
+        NoseSprites[(int)GoblinNose.Pointy] = NosePointySprite;
+        NoseSprites[(int)GoblinNose.Droopy] = NoseDroopySprite;
     }
 
     protected override void RandomizeEnemy()
@@ -101,11 +101,11 @@ public class GoblinEnemy : Enemy
 
         //color check
         Color[] colors = new Color[System.Enum.GetNames(typeof(GoblinColor)).Length];
-        colors[0] = new Color(0.5686275f, 0.15686275f, 0.15686275f);
-        colors[1] = new Color(0.39215687f, 0.50980395f, 0.9019608f);
-        colors[2] = new Color(0.15686275f, 0.47058824f, 0.19607843f);
-        colors[3] = new Color(0.78431374f, 0.49019608f, 0.23529412f);
-        colors[4] = new Color(0.49019608f, 0.47058824f, 0.5294118f);
+        colors[(int)GoblinColor.Red] = new Color(145f/255f, 40f/255f, 40f/255f);
+        colors[(int)GoblinColor.Blue] = new Color(100f/255f, 130f/255f, 230f/255f);
+        colors[(int)GoblinColor.Green] = new Color(40f/255f, 120f/255f, 50f/255f);
+        colors[(int)GoblinColor.Orange] = new Color(200f/255f, 125f/255f, 60f/255f);
+        colors[(int)GoblinColor.Gray] = new Color(125f/255f, 120f/255f, 135f/255f);
         Color foundColor = colors[(int)color];
 
         //kleur de juiste elementen

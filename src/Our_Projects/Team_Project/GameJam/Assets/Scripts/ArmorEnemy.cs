@@ -148,7 +148,7 @@ public class ArmorEnemy : Enemy
 			SymbolThreeSprite
 		};
 		//where to put the determination symbols
-		int verticalIndex = RandomHelper.Random.Next(4);
+		int verticalIndex = RandomHelper.Random.Next(symbolsWithPositions.Length);
 		int horizontalIndex = (verticalIndex + 1 // to get a random value from the three other indexes
 			+ RandomHelper.Random.Next(symbolsWithPositions.Length - 1)) % symbolsWithPositions.Length;
 
