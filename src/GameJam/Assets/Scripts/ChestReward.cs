@@ -32,7 +32,6 @@ public class ChestReward : Reward
     protected override void RandomizeReward() 
     {
 	    
-	    var mimicCount = maxAmountOfOverlays;
 	    var amountOfOverlays = 0;
 	    Debug.Log("Created a chest reward");
 	    isMimic = RandomHelper.Random.Next(0, 2) == 1;
